@@ -23,6 +23,14 @@ namespace PriveLio.MultiPlayer
 			public int rematchAnswer;
 		}
 
+		// A rematch answer sent to the other side must be YES or NO.
+		public enum REMATCH_ANSWER
+		{
+			NONE = 0,
+			YES = 1,
+			NO = 2,
+		}
+
 		public static User Me;
 		public static User Opponent;
 

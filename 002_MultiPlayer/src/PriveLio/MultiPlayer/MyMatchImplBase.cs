@@ -41,6 +41,11 @@ namespace PriveLio.MultiPlayer
 			NONE,OPEN,OPENED,READY,PLAY,FIN,REMATCH,
 		};
 
+		public enum PACKET
+		{
+			READY,PLAY,FIN,REQFIN,REMATCH,
+		};
+
 		public Action<object> OnRecv;
 		public Action<object> OnFin;
 		public Action<bool> OnClose;

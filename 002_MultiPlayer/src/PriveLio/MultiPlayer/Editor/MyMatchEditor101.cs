@@ -30,13 +30,13 @@ namespace PriveLio.MultiPlayer.Editor
 			// Echoes each packet back after one second; a Ready packet copies its user data to
 			// both players, and Fin is never echoed.
 			TaskManager.DoSecondsAfter(()=>{
-				if (cmd == (byte)PACKET.Ready)
+				if (cmd == (byte)PACKET.READY)
 				{
 					var userData = msg as ReadyPacket;
 					MyMatch.Me.userData = userData.userData;
 					MyMatch.Opponent.userData = userData.userData;
 				}
-				if (cmd != (byte)PACKET.Fin)
+				if (cmd != (byte)PACKET.FIN)
 					OnRecvInternal(cmd, msg);
 			}, 1);
 		}

@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine: Application. OpenURL and Quit print what the screen would show;
+// a test may set internetReachability to NotReachable.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		LinuxPlayer,
+		Android,
+		IPhonePlayer
+	}
+
+	public enum NetworkReachability
+	{
+		NotReachable,
+		ReachableViaCarrierDataNetwork,
+		ReachableViaLocalAreaNetwork
+	}
+
+	public static class Application
+	{
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static int targetFrameRate = -1;
+		public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "persistent");
+		public static bool isQuitting;
+
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.LinuxPlayer; }
+		}
+
+		public static void OpenURL(string url)
+		{
+			Console.WriteLine("open " + url);
+		}
+
+		public static void Quit()
+		{
+			Console.WriteLine("quit");
+			isQuitting = true;
+		}
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine: Camera, ParticleSystem and ParticleEmitter. Nothing is drawn; a
+// screen point maps to the same world point.
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return position;
+		}
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying;
+
+		public void Play()
+		{
+			isPlaying = true;
+		}
+	}
+
+	public class ParticleEmitter : Component
+	{
+		public bool emit;
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine: Time, read from the player loop.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time
+		{
+			get { return PlayerLoop.time; }
+		}
+
+		public static float deltaTime
+		{
+			get { return PlayerLoop.frameTime; }
+		}
+	}
+}

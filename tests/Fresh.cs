@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The shared reset: no scene objects, no prefs (in memory or on file), no cached data, and the
+// printed lines captured.
+public static class Fresh
+{
+	public static StringWriter Start()
+	{
+		PlayerLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		PlayerPrefs.Save();
+		Reload();
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		return output;
+	}
+
+	// Drops what is held in memory, so prefs and data are read afresh from the file.
+	public static void Reload()
+	{
+		PlayerPrefs.prefs = null;
+		DataContainer<Data.Root>.data = null;
+	}
+}
