@@ -12,6 +12,14 @@ public static class Fresh
 	public static StringWriter Start()
 	{
 		PlayerLoop.Reset();
+		Holoville.HOTween.HOTween.running.Clear();
+		Scene.current = null;
+		Scene.popups.Clear();
+		Scene.queue.Clear();
+		Scene.isLocked = false;
+		BMSoundHelper.EnableBGM = true;
+		BMSoundHelper.EnableSFX = true;
+		BMThemeHelper.ThemeName = "classic";
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 		Reload();

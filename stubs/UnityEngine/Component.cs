@@ -7,6 +7,11 @@ namespace UnityEngine
 	{
 		internal GameObject owner;
 
+		internal override bool IsDestroyed
+		{
+			get { return owner == null || owner.destroyed; }
+		}
+
 		public GameObject gameObject
 		{
 			get { return owner; }

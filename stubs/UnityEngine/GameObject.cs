@@ -28,9 +28,19 @@ namespace UnityEngine
 			all.Add(this);
 		}
 
+		internal override bool IsDestroyed
+		{
+			get { return destroyed; }
+		}
+
 		public Transform transform
 		{
 			get { return trans; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
 		}
 
 		public bool activeSelf

@@ -8,6 +8,47 @@ namespace UnityEngine
 
 		public virtual string name { get; set; }
 
+		// Unity's null check: a destroyed object compares equal to null.
+		internal virtual bool IsDestroyed
+		{
+			get { return false; }
+		}
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = ReferenceEquals(a, null) || a.IsDestroyed;
+			bool bNull = ReferenceEquals(b, null) || b.IsDestroyed;
+			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b)
+		{
+			return !(a == b);
+		}
+
+		public override bool Equals(object other)
+		{
+			return base.Equals(other);
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		public static Object FindObjectOfType(System.Type type)
+		{
+			foreach (GameObject go in GameObject.all)
+			{
+				foreach (Component c in go.components)
+				{
+					if (type.IsInstanceOfType(c) && go.activeInHierarchy)
+						return c;
+				}
+			}
+			return null;
+		}
+
 		public int GetInstanceID()
 		{
 			return instanceId;

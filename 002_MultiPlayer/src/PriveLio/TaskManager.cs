@@ -15,7 +15,7 @@ namespace PriveLio
 		{
 			get
 			{
-				if (instance == null || !instance.gameObject.activeInHierarchy)
+				if (instance == null)
 					instance = new GameObject("TaskManager").AddComponent<TaskManager>();
 				return instance;
 			}

@@ -1,0 +1,5 @@
+public interface IGameScene
+{
+	void OnEnterScene(object param);
+	void OnLeaveScene();
+}

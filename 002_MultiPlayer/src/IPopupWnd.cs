@@ -1,0 +1,5 @@
+public interface IPopupWnd
+{
+	void OnEnterPopup(object param);
+	void OnLeavePopup();
+}

@@ -1,0 +1,103 @@
+// The host: does the engine's part. It creates the Director, then reads lines until the input ends
+// or the game quits: "wait SECONDS", "play PACKAGE LEVEL [daily]", or "OBJECT MESSAGE [ARGS]" (a tap's
+// message to the active object of that name, else a static member of the class of that name).
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Program
+{
+	public static void Main()
+	{
+		new GameObject("Director").AddComponent<Director>();
+		PlayerLoop.Run(0.1f);
+		string line;
+		while (!Application.isQuitting && (line = Console.ReadLine()) != null)
+		{
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
+				continue;
+			try
+			{
+				Do(words);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("host: " + (e is TargetInvocationException ? e.InnerException : e).Message);
+			}
+			PlayerLoop.Run(0.1f);
+		}
+	}
+
+	static void Do(string[] words)
+	{
+		if (words[0] == "wait")
+		{
+			PlayerLoop.Run(float.Parse(words[1]));
+			return;
+		}
+		string[] args = words.Skip(2).ToArray();
+		GameObject target = GameObject.Find(words[0]);
+		if (target != null)
+		{
+			if (Scene.isLocked)
+			{
+				Console.WriteLine("host: locked");
+				return;
+			}
+			foreach (Component c in target.components.ToArray())
+			{
+				MethodInfo m = c.GetType().GetMethod(words[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (m != null)
+				{
+					m.Invoke(c, Convert(m.GetParameters(), args));
+					return;
+				}
+			}
+			throw new MissingMethodException(words[0], words[1]);
+		}
+		Type type = typeof(Scene).Assembly.GetTypes().FirstOrDefault(t => t.Name == words[0]);
+		if (type == null)
+			throw new ArgumentException("no active object or class " + words[0]);
+		FieldInfo field = type.GetField(words[1], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		if (field != null)
+			field.SetValue(null, Value(field.FieldType, args[0]));
+		else
+		{
+			MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First(x => x.Name == words[1]);
+			m.Invoke(null, Convert(m.GetParameters(), args));
+		}
+	}
+
+	static object[] Convert(ParameterInfo[] ps, string[] args)
+	{
+		object[] values = new object[ps.Length];
+		for (int i = 0; i < ps.Length; ++i)
+			values[i] = i < args.Length ? Value(ps[i].ParameterType, args[i]) : ps[i].DefaultValue;
+		return values;
+	}
+
+	static object Value(Type type, string text)
+	{
+		if (typeof(Component).IsAssignableFrom(type))
+			return GameObject.Find(text).GetComponent(type);
+		if (type.IsEnum)
+			return Enum.Parse(type, text);
+		if (type == typeof(object))
+		{
+			bool flag;
+			int number;
+			if (bool.TryParse(text, out flag))
+				return flag;
+			if (int.TryParse(text, out number))
+				return number;
+			int dot = text.LastIndexOf('.');
+			Type named = dot < 0 ? null : typeof(Scene).Assembly.GetTypes().FirstOrDefault(t => t.IsEnum && t.FullName.Replace('+', '.') == text.Substring(0, dot));
+			if (named != null)
+				return Enum.Parse(named, text.Substring(dot + 1));
+			return text;
+		}
+		return System.Convert.ChangeType(text, type);
+	}
+}
