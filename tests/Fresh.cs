@@ -20,6 +20,9 @@ public static class Fresh
 		BMSoundHelper.EnableBGM = true;
 		BMSoundHelper.EnableSFX = true;
 		BMThemeHelper.ThemeName = "classic";
+		SyncServer.saved.Clear();
+		FacebookSignIn.refuse = false;
+		PriveLio.LocalNotification.scheduled.Clear();
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 		Reload();

@@ -3,10 +3,11 @@ using JsonFx.Json;
 
 namespace ClassTypes
 {
-	// Lets DataContainer load the record of any holder once its key is set.
+	// Lets DataContainer load, and the data sync save, the record of any holder.
 	public interface IContextHolder
 	{
 		void LoadContext();
+		void SaveContext();
 	}
 
 	/// <summary>
