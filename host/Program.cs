@@ -1,5 +1,5 @@
 // The host: does the engine's part. It creates the Director, then reads lines until the input ends
-// or the game quits: "wait SECONDS", "play PACKAGE LEVEL [daily]", or "OBJECT MESSAGE [ARGS]" (a tap's
+// or the game quits: "wait SECONDS", "play PACKAGE LEVEL [daily]" (LEVEL from 1), or "OBJECT MESSAGE [ARGS]" (a tap's
 // message to the active object of that name, else a static member of the class of that name).
 using System;
 using System.Linq;
@@ -35,6 +35,15 @@ public static class Program
 		if (words[0] == "wait")
 		{
 			PlayerLoop.Run(float.Parse(words[1]));
+			return;
+		}
+		if (words[0] == "play")
+		{
+			// Stands in for the level list and the daily picker, which are outside this code.
+			Data.Root root = DataContainer<Data.Root>.Data;
+			root.currentPackage = Array.Find(root.packages, p => p.name == words[1]);
+			root.currentLevel = root.currentPackage.levels[int.Parse(words[2]) - 1];
+			Scene.ChangeTo("PlayScene", words.Length > 3 && words[3] == "daily");
 			return;
 		}
 		string[] args = words.Skip(2).ToArray();

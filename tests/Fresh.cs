@@ -23,6 +23,9 @@ public static class Fresh
 		SyncServer.saved.Clear();
 		FacebookSignIn.refuse = false;
 		PriveLio.LocalNotification.scheduled.Clear();
+		PriveLio.Context.AdManager = new PriveLio.AdManager();
+		Director.isShowReviewPopup = false;
+		IntroSceneHandler.isDaily = false;
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();
 		Reload();

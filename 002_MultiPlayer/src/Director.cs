@@ -13,6 +13,9 @@ public class Director : SingletonMonoBehaviour<Director>
 	public int dailyHardUnlockCount = 30;
 	public GameObject themeAnimationItem;
 
+	// The review popup is offered at most once a session.
+	public static bool isShowReviewPopup;
+
 	void Start()
 	{
 		Data.Options options = DataContainer<Data.Root>.Data.options;
@@ -22,6 +25,18 @@ public class Director : SingletonMonoBehaviour<Director>
 		BGMSetting();
 		ConserveBatterySetting();
 		Scene.ChangeTo("IntroScene");
+	}
+
+	// Offering data sync needs the network.
+	public static bool IsValidDataSyncPopup()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+
+	// So does asking for a review.
+	public static bool IsValidReviewPopup()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 
 	// Plays bgmName in the current theme while the bgm option is on.

@@ -271,7 +271,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 			PlayerPrefs.DeleteKey("save_assert_key");
 			PlayerPrefs.Save();
 
-			Scene.QueuePopup("VideoAdsTutorialPopup", null, (isOK) =>
+			Scene.QueuePopup("VideoAdsPopup", VideoAdsPopupHandler.ZONE.PLAY_SCENE, (isOK) =>
 				{
 					if ((bool)isOK) ShowVideoAds();
 				}

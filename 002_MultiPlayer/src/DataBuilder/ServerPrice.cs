@@ -1,0 +1,9 @@
+namespace DataBuilder
+{
+	/// <summary>
+	/// Store prices as the store reports them.
+	/// </summary>
+	public static class ServerPrice
+	{
+	}
+}
