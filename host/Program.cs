@@ -69,12 +69,12 @@ public static class Program
 		Type type = typeof(Scene).Assembly.GetTypes().FirstOrDefault(t => t.Name == words[0]);
 		if (type == null)
 			throw new ArgumentException("no active object or class " + words[0]);
-		FieldInfo field = type.GetField(words[1], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+		FieldInfo field = type.GetField(words[1], BindingFlags.Static | BindingFlags.Public);
 		if (field != null)
 			field.SetValue(null, Value(field.FieldType, args[0]));
 		else
 		{
-			MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First(x => x.Name == words[1]);
+			MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Public).First(x => x.Name == words[1]);
 			m.Invoke(null, Convert(m.GetParameters(), args));
 		}
 	}

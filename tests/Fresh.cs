@@ -25,6 +25,7 @@ public static class Fresh
 		PriveLio.LocalNotification.scheduled.Clear();
 		PriveLio.Context.AdManager = new PriveLio.AdManager();
 		Director.isShowReviewPopup = false;
+		AppStore.Clear();
 		IntroSceneHandler.isDaily = false;
 		PlayerPrefs.DeleteAll();
 		PlayerPrefs.Save();

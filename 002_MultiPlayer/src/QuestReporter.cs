@@ -39,6 +39,16 @@ public static class QuestReporter
 		});
 	}
 
+	public static void PurchaseaAdfree()
+	{
+		Report("PurchaseaAdfree", target => true);
+	}
+
+	public static void PurchaseHint()
+	{
+		Report("PurchaseHint", target => true);
+	}
+
 	static void Report(string action, Func<string, bool> isMet)
 	{
 		foreach (Data.Quest quest in DataContainer<Data.Root>.Data.quests)

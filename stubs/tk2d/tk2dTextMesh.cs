@@ -8,6 +8,11 @@ public class tk2dTextMesh : MonoBehaviour
 	public Color color { get; set; }
 	public Vector3 scale { get; set; }
 
+	public tk2dTextMesh()
+	{
+		scale = Vector3.one;
+	}
+
 	public void Commit()
 	{
 		Console.WriteLine(name + ": " + text);

@@ -8,5 +8,6 @@ namespace PriveLio
 		public static RemoteNotification RemoteNotification = new RemoteNotification();
 		public static BMPlatform BMPlatform = new BMPlatform();
 		public static AdManager AdManager = new AdManager();
+		public static UncleBill UncleBill = new UncleBill();
 	}
 }
