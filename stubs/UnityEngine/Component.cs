@@ -53,11 +53,6 @@ namespace UnityEngine
 		{
 			return PlayerLoop.Start(this, routine);
 		}
-
-		public void StopAllCoroutines()
-		{
-			PlayerLoop.StopAll(this);
-		}
 	}
 
 	public sealed class Coroutine

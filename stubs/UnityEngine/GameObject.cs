@@ -15,10 +15,6 @@ namespace UnityEngine
 		bool active = true;
 		Transform trans;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;

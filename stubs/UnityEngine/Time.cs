@@ -7,10 +7,5 @@ namespace UnityEngine
 		{
 			get { return PlayerLoop.time; }
 		}
-
-		public static float deltaTime
-		{
-			get { return PlayerLoop.frameTime; }
-		}
 	}
 }
