@@ -38,7 +38,7 @@ public static class FacebookSync
 	public static void RequestMessage(SYNC_KIND kind, Action<SYNC_MESSAGE> callback)
 	{
 		string text;
-		if (!PlayerPrefs.HasKey(USERID_KEY) || !SyncServer.Load(PlayerPrefs.GetString(USERID_KEY), ServerKind(kind), out text))
+		if (!Load(kind, out text))
 		{
 			callback(SYNC_MESSAGE.SYNC_MESSAGE_FAIL);
 			return;
@@ -70,7 +70,7 @@ public static class FacebookSync
 	public static void RequestMessage(SYNC_KIND kind, Data.Package package)
 	{
 		string text;
-		if (!PlayerPrefs.HasKey(USERID_KEY) || !SyncServer.Load(PlayerPrefs.GetString(USERID_KEY), ServerKind(kind), out text))
+		if (!Load(kind, out text))
 			return;
 		Dictionary<string, string> saved = text == null ? new Dictionary<string, string>() : JsonReader.Deserialize<Dictionary<string, string>>(text);
 		if (kind == SYNC_KIND.SYNC_LOAD_PACKAGE)
@@ -101,6 +101,13 @@ public static class FacebookSync
 		return kind == SYNC_KIND.SYNC_LOAD_QUESTALL ? "quests" : "packages";
 	}
 
+	// False while no user is signed in or the server fails; text is null when nothing is saved yet.
+	static bool Load(SYNC_KIND kind, out string text)
+	{
+		text = null;
+		return PlayerPrefs.HasKey(USERID_KEY) && SyncServer.Load(PlayerPrefs.GetString(USERID_KEY), ServerKind(kind), out text);
+	}
+
 	static void Save(SYNC_KIND kind, Dictionary<string, string> data)
 	{
 		if (PlayerPrefs.HasKey(USERID_KEY))
@@ -129,7 +136,7 @@ public static class FacebookSync
 	static Dictionary<string, string> Records(List<IContextHolder> holders, Dictionary<string, string> records)
 	{
 		foreach (IContextHolder holder in holders)
-			records[Key(holder)] = JsonWriter.Serialize(Record(holder));
+			records[holder.ContextKey()] = JsonWriter.Serialize(Record(holder));
 		return records;
 	}
 
@@ -137,10 +144,10 @@ public static class FacebookSync
 	{
 		foreach (IContextHolder holder in holders)
 		{
-			if (!saved.ContainsKey(Key(holder)))
+			if (!saved.ContainsKey(holder.ContextKey()))
 				continue;
 			object record = Record(holder);
-			object theirs = JsonReader.Deserialize(saved[Key(holder)], record.GetType());
+			object theirs = JsonReader.Deserialize(saved[holder.ContextKey()], record.GetType());
 			object none = Activator.CreateInstance(record.GetType());
 			foreach (FieldInfo field in record.GetType().GetFields())
 			{
@@ -163,11 +170,6 @@ public static class FacebookSync
 			}
 			holder.SaveContext();
 		}
-	}
-
-	static string Key(IContextHolder holder)
-	{
-		return (string)holder.GetType().GetField("key").GetValue(holder);
 	}
 
 	static object Record(IContextHolder holder)

@@ -82,7 +82,7 @@ public class PuzzleCtrl : MonoBehaviour
 		{
 			foreach (Block block in blocks)
 			{
-				block.rotation = 0;
+				Turn(block, 0);
 				Place(block, block.solutionX, block.solutionY);
 			}
 		}
@@ -107,8 +107,7 @@ public class PuzzleCtrl : MonoBehaviour
 	public void TurnBlock(int id)
 	{
 		Block block = blocks[id - 1];
-		block.rotation = (block.rotation + 1) % 6;
-		block.go.transform.localEulerAngles = new Vector3(0f, 0f, -60f * block.rotation);
+		Turn(block, (block.rotation + 1) % 6);
 		if (block.placed)
 			Place(block, block.x, block.y);
 		CheckClear();
@@ -127,8 +126,7 @@ public class PuzzleCtrl : MonoBehaviour
 			if (block.placed && block.x == block.solutionX && block.y == block.solutionY && block.rotation == 0)
 				continue;
 			Lift(block);
-			block.rotation = 0;
-			block.go.transform.localEulerAngles = Vector3.zero;
+			Turn(block, 0);
 			foreach (int[] cell in Cells(block, block.solutionX, block.solutionY))
 			{
 				if (cover[cell[1], cell[0]] != 0)
@@ -153,13 +151,19 @@ public class PuzzleCtrl : MonoBehaviour
 		cover = new int[level.height, level.width];
 		foreach (Block block in blocks)
 		{
-			block.rotation = block.startRotation;
-			block.go.transform.localEulerAngles = new Vector3(0f, 0f, -60f * block.rotation);
+			Turn(block, block.startRotation);
 			ToTray(block);
 		}
 		startTime = Time.time;
 		moveCount = 0;
 		isCleared = false;
+	}
+
+	// Turns a block to that many 60-degree steps.
+	void Turn(Block block, int rotation)
+	{
+		block.rotation = rotation;
+		block.go.transform.localEulerAngles = new Vector3(0f, 0f, -60f * rotation);
 	}
 
 	bool Place(Block block, int x, int y)

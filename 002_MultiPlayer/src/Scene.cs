@@ -14,6 +14,13 @@ public static class Scene
 		public object param;
 		public Action<object> callback;
 		public GameObject gameObject;
+
+		public Popup(string name, object param, Action<object> callback)
+		{
+			this.name = name;
+			this.param = param;
+			this.callback = callback;
+		}
 	}
 
 	internal static GameObject current;
@@ -23,20 +30,12 @@ public static class Scene
 
 	public static void ShowPopup(string name, object param = null, Action<object> callback = null)
 	{
-		Popup popup = new Popup();
-		popup.name = name;
-		popup.param = param;
-		popup.callback = callback;
-		Open(popup);
+		Open(new Popup(name, param, callback));
 	}
 
 	public static void QueuePopup(string name, object param = null, Action<object> callback = null)
 	{
-		Popup popup = new Popup();
-		popup.name = name;
-		popup.param = param;
-		popup.callback = callback;
-		queue.Enqueue(popup);
+		queue.Enqueue(new Popup(name, param, callback));
 		OpenQueued();
 	}
 
@@ -46,11 +45,7 @@ public static class Scene
 		if (popup == null)
 			return;
 		Debug.Log("close " + name);
-		IPopupWnd wnd = Handler<IPopupWnd>(popup.gameObject);
-		if (wnd != null)
-			wnd.OnLeavePopup();
-		popups.Remove(popup);
-		UnityEngine.Object.Destroy(popup.gameObject);
+		Leave(popup);
 		if (popup.callback != null)
 			popup.callback(result);
 		OpenQueued();
@@ -59,13 +54,7 @@ public static class Scene
 	public static void ChangeTo(string name, object param = null)
 	{
 		foreach (Popup popup in popups.ToArray())
-		{
-			IPopupWnd wnd = Handler<IPopupWnd>(popup.gameObject);
-			if (wnd != null)
-				wnd.OnLeavePopup();
-			UnityEngine.Object.Destroy(popup.gameObject);
-		}
-		popups.Clear();
+			Leave(popup);
 		if (current != null)
 		{
 			IGameScene old = Handler<IGameScene>(current);
@@ -120,6 +109,15 @@ public static class Scene
 		if (wnd != null)
 			wnd.OnEnterPopup(popup.param);
 		Exchange(popup.gameObject);
+	}
+
+	static void Leave(Popup popup)
+	{
+		IPopupWnd wnd = Handler<IPopupWnd>(popup.gameObject);
+		if (wnd != null)
+			wnd.OnLeavePopup();
+		popups.Remove(popup);
+		UnityEngine.Object.Destroy(popup.gameObject);
 	}
 
 	static void OpenQueued()

@@ -3,11 +3,12 @@ using JsonFx.Json;
 
 namespace ClassTypes
 {
-	// Lets DataContainer load, and the data sync save, the record of any holder.
+	// Lets DataContainer load, and the data sync key and save, the record of any holder.
 	public interface IContextHolder
 	{
 		void LoadContext();
 		void SaveContext();
+		public string ContextKey();
 	}
 
 	/// <summary>
@@ -31,7 +32,7 @@ namespace ClassTypes
 			PlayerPrefs.SetString(ContextKey(), JsonWriter.Serialize(record));
 		}
 
-		string ContextKey()
+		public string ContextKey()
 		{
 			return (string)GetType().GetField("key").GetValue(this);
 		}
