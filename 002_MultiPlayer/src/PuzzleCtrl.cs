@@ -34,11 +34,13 @@ public class PuzzleCtrl : MonoBehaviour
 	float startTime;
 	int moveCount;
 	bool isCleared;
+	bool isRotate;
 
 	// isDouble and isFake name level kinds that this build does not play.
 	public void LoadLevel(Data.Level level, bool isDouble, bool isClearPosition, bool isRotate, bool isFake)
 	{
 		this.level = level;
+		this.isRotate = isRotate;
 		foreach (Block block in blocks)
 			Destroy(block.go);
 		foreach (GameObject cell in cells)
@@ -103,9 +105,11 @@ public class PuzzleCtrl : MonoBehaviour
 	}
 
 	// Tap in rotate mode: turns a block 60 degrees; a placed block that no longer fits goes back
-	// to the tray.
+	// to the tray. Other levels ignore it.
 	public void TurnBlock(int id)
 	{
+		if (!isRotate)
+			return;
 		Block block = blocks[id - 1];
 		Turn(block, (block.rotation + 1) % 6);
 		if (block.placed)

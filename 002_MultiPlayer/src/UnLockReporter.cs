@@ -2,7 +2,8 @@ using PriveLio;
 
 /// <summary>
 /// Whether a locked package's condition is met: none, a star count (unLockTarget) against
-/// starCount, another package (unLockTarget) cleared, or its iap item owned.
+/// starCount, another package (unLockTarget) cleared, or its iap item owned. A package counts as
+/// cleared once its last level is, before its own isClear is recorded.
 /// </summary>
 public static class UnLockReporter
 {
@@ -18,7 +19,7 @@ public static class UnLockReporter
 			foreach (Data.Package other in DataContainer<Data.Root>.Data.packages)
 			{
 				if (other.name == package.unLockTarget)
-					return other.record.isClear;
+					return other.record.isClear || other.levels[other.levels.Length - 1].record.isClear;
 			}
 			return false;
 		case "iap":
