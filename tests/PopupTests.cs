@@ -6,7 +6,7 @@ using Xunit;
 public class PopupTests
 {
 	[Fact]
-	public void ExitPopupClosesOnCloseAndQuitsOnOk()
+	public void ExitPopupClosesOnCloseAndQuitsOnOkSavingPrefs()
 	{
 		Fresh.Start();
 		Scene.ShowPopup("ExitPopup");
@@ -14,9 +14,13 @@ public class PopupTests
 		Assert.Null(GameObject.Find("ExitPopup"));
 		Assert.Empty(Scene.popups);
 
+		DataContainer<Data.Root>.Data.options.record.conserveBattery = true;
+		DataContainer<Data.Root>.Data.options.SaveContext();
 		Scene.ShowPopup("ExitPopup");
 		GameObject.Find("ExitPopup").SendMessage("OnClickOk");
 		Assert.True(Application.isQuitting);
+		Fresh.Reload();
+		Assert.True(DataContainer<Data.Root>.Data.options.record.conserveBattery);
 	}
 
 	[Theory]

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: Application. OpenURL and Quit print what the screen would show;
-// a test may set internetReachability to NotReachable.
+// Stand-in for the Unity engine: Application. OpenURL and Quit print what the screen would show,
+// and Quit saves the PlayerPrefs as the engine does; a test may set internetReachability to
+// NotReachable.
 using System;
 using System.IO;
 
@@ -39,6 +40,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Console.WriteLine("quit");
+			PlayerPrefs.Save();
 			isQuitting = true;
 		}
 	}

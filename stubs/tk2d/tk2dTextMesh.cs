@@ -1,10 +1,22 @@
-// Stand-in for 2D Toolkit (the renderer): text meshes and UI items. Commit prints "OBJECT: TEXT".
+// Stand-in for 2D Toolkit (the renderer): text meshes and UI items. A text shows as "OBJECT: TEXT"
+// once: at Commit, or at the next frame when it was set and not committed.
 using System;
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-	public string text { get; set; }
+	string shownText;
+	bool isPending;
+
+	public string text
+	{
+		get { return shownText; }
+		set
+		{
+			shownText = value;
+			isPending = true;
+		}
+	}
 	public Color color { get; set; }
 	public Vector3 scale { get; set; }
 
@@ -13,8 +25,15 @@ public class tk2dTextMesh : MonoBehaviour
 		scale = Vector3.one;
 	}
 
+	void Update()
+	{
+		if (isPending)
+			Commit();
+	}
+
 	public void Commit()
 	{
+		isPending = false;
 		Console.WriteLine(name + ": " + text);
 	}
 }
