@@ -1,8 +1,8 @@
 // The host: does the engine's part. It creates the Director, then reads lines until the input ends
 // or the game quits: "wait SECONDS", "play PACKAGE LEVEL [daily]" (LEVEL from 1), or "OBJECT MESSAGE [ARGS]" (a tap's
-// message to the active object of that name, else a static member of the class of that name).
+// message to the active object of that name, else a static member of the class of that name;
+// Wallet, PlayerPrefs and SyncServer hold what only a purchase may give, and are refused).
 using System;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -46,7 +46,9 @@ public static class Program
 			Scene.ChangeTo("PlayScene", words.Length > 3 && words[3] == "daily");
 			return;
 		}
-		string[] args = words.Skip(2).ToArray();
+		string[] args = new string[Math.Max(0, words.Length - 2)];
+		for (int i = 0; i < args.Length; ++i)
+			args[i] = words[i + 2];
 		GameObject target = GameObject.Find(words[0]);
 		if (target != null)
 		{
@@ -66,7 +68,12 @@ public static class Program
 			}
 			throw new MissingMethodException(words[0], words[1]);
 		}
-		Type type = typeof(Scene).Assembly.GetTypes().FirstOrDefault(t => t.Name == words[0]);
+		if (words[0] == "Wallet" || words[0] == "PlayerPrefs" || words[0] == "SyncServer")
+		{
+			Console.WriteLine("host: " + words[0] + " is refused: it holds what only a purchase may give");
+			return;
+		}
+		Type type = Array.Find(typeof(Scene).Assembly.GetTypes(), t => t.Name == words[0]);
 		if (type == null)
 			throw new ArgumentException("no active object or class " + words[0]);
 		FieldInfo field = type.GetField(words[1], BindingFlags.Static | BindingFlags.Public);
@@ -74,7 +81,9 @@ public static class Program
 			field.SetValue(null, Value(field.FieldType, args[0]));
 		else
 		{
-			MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Public).First(x => x.Name == words[1]);
+			MethodInfo m = Array.Find(type.GetMethods(BindingFlags.Static | BindingFlags.Public), x => x.Name == words[1]);
+			if (m == null)
+				throw new MissingMethodException(words[0], words[1]);
 			m.Invoke(null, Convert(m.GetParameters(), args));
 		}
 	}
@@ -102,7 +111,7 @@ public static class Program
 			if (int.TryParse(text, out number))
 				return number;
 			int dot = text.LastIndexOf('.');
-			Type named = dot < 0 ? null : typeof(Scene).Assembly.GetTypes().FirstOrDefault(t => t.IsEnum && t.FullName.Replace('+', '.') == text.Substring(0, dot));
+			Type named = dot < 0 ? null : Array.Find(typeof(Scene).Assembly.GetTypes(), t => t.IsEnum && t.FullName.Replace('+', '.') == text.Substring(0, dot));
 			if (named != null)
 				return Enum.Parse(named, text.Substring(dot + 1));
 			return text;
