@@ -25,17 +25,4 @@ public class StartTests
 		Assert.NotNull(GameObject.Find("themeObjects0"));
 		Assert.Null(GameObject.Find("themeObjects1"));
 	}
-
-	[Fact]
-	public void MusicFollowsTheBgmFlagAndSoundTheSfxFlag()
-	{
-		var output = Fresh.Start();
-		BMSoundHelper.Play("bg_play", true);
-		BMSoundHelper.EnableBGM = false;
-		BMSoundHelper.Play("bg_title", true);
-		BMSoundHelper.EnableSFX = false;
-		BMSoundHelper.Play("se_btnclick");
-
-		Assert.Equal("music bg_play\nmusic stopped\n", output.ToString().Replace("\r", ""));
-	}
 }

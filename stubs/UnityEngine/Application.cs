@@ -8,15 +8,12 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		LinuxPlayer,
-		Android,
-		IPhonePlayer
+		LinuxPlayer
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 

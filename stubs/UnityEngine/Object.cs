@@ -78,10 +78,5 @@ namespace UnityEngine
 			copy.instanceId = ++nextId;
 			return copy;
 		}
-
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
 	}
 }

@@ -43,10 +43,5 @@ namespace UnityEngine
 		{
 			return a + (b - a) * t;
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
 	}
 }

@@ -8,7 +8,7 @@ namespace ClassTypes
 	{
 		void LoadContext();
 		void SaveContext();
-		public string ContextKey();
+		string ContextKey();
 	}
 
 	/// <summary>

@@ -1,11 +1,9 @@
 namespace PriveLio
 {
 	/// <summary>
-	/// One kind of item in the wallet (hint, adfree, ...) and how many are held.
+	/// One kind of item in the wallet (hint, adfree, ...), handed to itemChangedCallback.
 	/// </summary>
 	public class InventoryItem
 	{
-		public string name;
-		public int count;
 	}
 }

@@ -33,11 +33,8 @@ namespace PriveLio
 		static void Change(string name, int count)
 		{
 			PlayerPrefs.SetInt("wallet." + name, count);
-			InventoryItem item = new InventoryItem();
-			item.name = name;
-			item.count = count;
 			if (itemChangedCallback != null)
-				itemChangedCallback(item, count);
+				itemChangedCallback(new InventoryItem(), count);
 		}
 	}
 }

@@ -1,7 +1,4 @@
 namespace PriveLio.Extension
 {
 	// Imported by VideoAdsPopupHandler; the GameObject extensions it would bring are in PriveLio.
-	internal static class ExtensionNamespace
-	{
-	}
 }
