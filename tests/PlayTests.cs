@@ -57,14 +57,17 @@ public class PlayTests
 		Assert.Null(GameObject.Find("ClearPopup"));
 		PlayerLoop.Run(0.2f);
 		Assert.NotNull(GameObject.Find("ClearPopup"));
+		Assert.NotNull(GameObject.Find("curtain"));
 		Assert.Equal("{\"locked\":true,\"isClear\":true,\"playTime\":0.01,\"moveCount\":" + (root.currentLevel.blockcount + 1) + "}", PlayerPrefs.GetString("packages.classic.levels.44"));
 		Assert.Contains("\"locked\":false", PlayerPrefs.GetString("packages.classic.levels.45"));
 
 		CloseClear("Next");
 		Assert.Equal("Level - 46", play.title.text);
+		Assert.Null(GameObject.Find("curtain"));
 		Solve(play);
 		CloseClear("Replay");
 		Assert.Equal("Level - 46", play.title.text);
+		Assert.Null(GameObject.Find("curtain"));
 		Assert.EndsWith("event stage start classic_45", output.ToString().Trim().Substring(0, output.ToString().Trim().LastIndexOf("puzzle")).Trim());
 
 		Play("classic", 49);

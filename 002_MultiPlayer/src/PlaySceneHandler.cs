@@ -163,6 +163,7 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	void LoadLevel(bool isClearPosition)
 	{
 		resetCount = 0;
+		curtain.SetActive(false);
 
 		if (!isDailyPuzzle)
 		{
