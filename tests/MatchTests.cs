@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using PriveLio.MultiPlayer;
 using PriveLio.MultiPlayer.Editor;
 using UnityEngine;
@@ -54,6 +55,18 @@ public class MatchTests
 			MyMatch.OnFin -= onFin;
 			MyMatch.OnClose -= onClose;
 		}
+	}
+
+	[Fact]
+	public void PacketsReadBackTheGameTypesAndRefuseOthers()
+	{
+		MyMatchImplBase.ReadyPacket sent = new MyMatchImplBase.ReadyPacket { userData = "me", message = 3 };
+		MyMatchImplBase.ReadyPacket read = (MyMatchImplBase.ReadyPacket)MyMatchImplBase.ByteArrayToObject(MyMatchImplBase.ObjectToByteArray((byte)MyMatchImplBase.PACKET.READY, sent), 1);
+		Assert.Equal("me", read.userData);
+		Assert.Equal(3, read.message);
+
+		sent.message = new Version(1, 2);
+		Assert.Throws<SerializationException>(() => MyMatchImplBase.ByteArrayToObject(MyMatchImplBase.ObjectToByteArray((byte)MyMatchImplBase.PACKET.READY, sent), 1));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using PriveLio.Diagnostics;
@@ -287,10 +288,23 @@ namespace PriveLio.MultiPlayer
 		{
 			using (MemoryStream ms = new MemoryStream ()) {
 				BinaryFormatter bf = new BinaryFormatter ();
+				bf.Binder = new PacketBinder ();
 				ms.Write (arrBytes, offset, arrBytes.Length - offset);
 				ms.Seek (0, SeekOrigin.Begin);
 				object obj = bf.Deserialize (ms);
 				return obj;
+			}
+		}
+
+		// A packet comes from the other player: only the game's own types are read back from it.
+		class PacketBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = typeof(MyMatchImplBase).Assembly.GetType(typeName);
+				if (type == null)
+					throw new SerializationException("MatchImplBase.PacketBinder refused type : " + typeName);
+				return type;
 			}
 		}
 	}
