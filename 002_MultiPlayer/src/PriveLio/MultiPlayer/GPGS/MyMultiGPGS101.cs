@@ -16,6 +16,7 @@ namespace PriveLio.MultiPlayer.GPGS {
 
 		protected override void OpenImpl(int _gameVariant,Action<bool> callback)
 		{
+			showingWaitingRoom = false;
 			if (PlayGamesPlatform.Instance.RealTime.IsRoomConnected())
 				PlayGamesPlatform.Instance.RealTime.LeaveRoom();
 
@@ -51,7 +52,7 @@ namespace PriveLio.MultiPlayer.GPGS {
 			{
 				showingWaitingRoom = true;
 				PlayGamesPlatform.Instance.RealTime.ShowWaitingRoomUI();
-			} else {
+			} else if (State != STATE.OPEN) {
 				PlayGamesPlatform.Instance.RealTime.LeaveRoom();
 				showingWaitingRoom = false;
 			}
