@@ -14,10 +14,6 @@ public class DailyAssertPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
   public tk2dTextMesh title;
   public tk2dTextMesh massage;
 
-  public DailyAssertPopupHandler()
-  {
-  }
-
   public void DoDataExchange()
   {
   }
@@ -26,29 +22,29 @@ public class DailyAssertPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
   {
     // The cast throws if param is not a string, and Equals throws on null. An unknown key leaves
     // the previous text in place.
-    string str = (string) param;
-    if (str.Equals("LOCKED"))
+    string reason = (string) param;
+    if (reason.Equals("LOCKED"))
     {
       title.text = "Locked!";
       massage.text = "This puzzle is locked.";
     }
-    else if (str.Equals("LOCKED_HARD"))
+    else if (reason.Equals("LOCKED_HARD"))
     {
       title.text = "Locked!";
       // The star count is read from Director each time the popup opens.
       massage.text = "This puzzle is locked.\nCollect " + SingletonMonoBehaviour<Director>.Instance.dailyHardUnlockCount + " stars to play it!";
     }
-    else if (str.Equals("LOCKED_ROTATE"))
+    else if (reason.Equals("LOCKED_ROTATE"))
     {
       title.text = "Locked!";
       massage.text = "This puzzle is locked.\nUnlock Rotate mode to play it!";
     }
-    else if (str.Equals("LOCKED_NORMAL"))
+    else if (reason.Equals("LOCKED_NORMAL"))
     {
       title.text = "Locked!";
       massage.text = "This puzzle is locked.\nCollect " + SingletonMonoBehaviour<Director>.Instance.dailyNormalUnlockCount + " stars to play it!";
     }
-    else if (str.Equals("CLEARED"))
+    else if (reason.Equals("CLEARED"))
     {
       title.text = "Solved!";
       massage.text = "You had already solved it.\nCome back tomorrow and\nget more hint!";

@@ -40,7 +40,7 @@ public class VideoAdsPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 		}
 		else
 		{
-			global::PriveLio.Diagnostics.Debugger.Assert(false, "VideoAdsPopupHandler _ OnEnterPopup _ wrong ZONE type : " + zone);
+			Debugger.Assert(false, "VideoAdsPopupHandler _ OnEnterPopup _ wrong ZONE type : " + zone);
 		}
 	}
 
@@ -50,28 +50,28 @@ public class VideoAdsPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
 	private void Watch()
 	{
-		global::BMSoundHelper.Play("se_btnclick", false, 1f);
+		BMSoundHelper.Play("se_btnclick", false, 1f);
 		// With no network the popup closes as declined, so no hint is granted for a video that
 		// cannot load.
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
-			global::Scene.ClosePopup("VideoAdsPopup", false);
+			Scene.ClosePopup("VideoAdsPopup", false);
 		}
 		else
 		{
-			global::Scene.ClosePopup("VideoAdsPopup", true);
+			Scene.ClosePopup("VideoAdsPopup", true);
 		}
 	}
 
 	private void Close()
 	{
-		global::BMSoundHelper.Play("se_btnclick", false, 1f);
-		global::Scene.ClosePopup("VideoAdsPopup", false);
+		BMSoundHelper.Play("se_btnclick", false, 1f);
+		Scene.ClosePopup("VideoAdsPopup", false);
 	}
 
 	private void OnEscape()
 	{
 		// Back navigation declines the offer, like Close but without the click sound.
-		global::Scene.ClosePopup("VideoAdsPopup", false);
+		Scene.ClosePopup("VideoAdsPopup", false);
 	}
 }
