@@ -95,12 +95,9 @@ public class SpecialSalePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		// before a new one starts.
 		HOTween.Kill(form.name);
 
-		Vector3 tempScale = this.form.transform.localScale;
-		tempScale = Vector3.zero;
-		this.form.transform.localScale = tempScale;
+		this.form.transform.localScale = Vector3.zero;
 		
-		Vector3 tempPos = this.giftIconPos;
-		this.form.transform.position = tempPos;
+		this.form.transform.position = this.giftIconPos;
 
 
 		Animate( 0.8f, 0.5f, Vector3.one, this.bgTransform.position);
@@ -114,10 +111,10 @@ public class SpecialSalePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 	}
 	
 	/// <summary>
-	/// Despite its name, startPos is the target scale. time and time2 are passed to Ease as extra
-	/// ease settings, and each tween always lasts 0.3s.
+	/// Tweens the form to targetScale, eased with amplitude and period, and to destPos; each tween
+	/// lasts 0.3s.
 	/// </summary>
-	private void Animate( float time, float time2, Vector3 startPos, Vector3 destPos, System.Action callback = null) {
+	private void Animate( float amplitude, float period, Vector3 targetScale, Vector3 destPos, System.Action callback = null) {
 		
 		Sequence s;
 
@@ -141,9 +138,8 @@ public class SpecialSalePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd {
 		EaseType easetype = EaseType.Linear;
 		// z is forced to 0 so the form stays on the popup plane whichever point is used.
 		destPos.z = 0;
-		TweenParms tweenParams = null;
 		
-		tweenParams = new TweenParms().Prop("localScale", startPos).Ease(easetype, time, time2);
+		TweenParms tweenParams = new TweenParms().Prop("localScale", targetScale).Ease(easetype, amplitude, period);
 		s.Insert(0 , HOTween.To(this.form.transform, 0.3f, tweenParams));
 		tweenParams = new TweenParms().Prop("position", destPos);
 		s.Insert(0, HOTween.To(this.form.transform, 0.3f, tweenParams));
