@@ -90,9 +90,9 @@ namespace PriveLio.MultiPlayer
 			Debugger.Assert(Opponent != null, "Match101.InitUser :: Me. is null");
 			
 			Me.ready = false;
-			Me.rematchAnswer = 0;
+			Me.rematchAnswer = (int)REMATCH_ANSWER.NONE;
 			Opponent.ready = false;			
-			Opponent.rematchAnswer = 0;
+			Opponent.rematchAnswer = (int)REMATCH_ANSWER.NONE;
 		}
 
 		public static bool IsOpen

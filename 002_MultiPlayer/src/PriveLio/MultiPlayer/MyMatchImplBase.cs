@@ -250,9 +250,9 @@ namespace PriveLio.MultiPlayer
 			case PACKET.REMATCH:
 				Debug.Assert(State == STATE.FIN || State == STATE.REMATCH);
 				int answer = (int) msg;
-				Debug.Assert(answer != 0 , "MatchImplBase.OnRecv[Packet.REMATCH] Recieve message must 1 or 2,msg is" + answer);
+				Debug.Assert(answer != (int)MyMatch.REMATCH_ANSWER.NONE , "MatchImplBase.OnRecv[Packet.REMATCH] Recieve message must 1 or 2,msg is" + answer);
 				MyMatch.Opponent.rematchAnswer = answer;
-				if(MyMatch.Me.rematchAnswer != 0 )
+				if(MyMatch.Me.rematchAnswer != (int)MyMatch.REMATCH_ANSWER.NONE )
 				{
 					bool result = MyMatch.Me.rematchAnswer == (int)MyMatch.REMATCH_ANSWER.YES 
 						&& MyMatch.Opponent.rematchAnswer == (int)MyMatch.REMATCH_ANSWER.YES;

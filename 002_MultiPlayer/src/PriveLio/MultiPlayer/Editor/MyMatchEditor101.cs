@@ -32,9 +32,9 @@ namespace PriveLio.MultiPlayer.Editor
 			TaskManager.DoSecondsAfter(()=>{
 				if (cmd == (byte)PACKET.READY)
 				{
-					var userData = msg as ReadyPacket;
-					MyMatch.Me.userData = userData.userData;
-					MyMatch.Opponent.userData = userData.userData;
+					var readyPacket = msg as ReadyPacket;
+					MyMatch.Me.userData = readyPacket.userData;
+					MyMatch.Opponent.userData = readyPacket.userData;
 				}
 				if (cmd != (byte)PACKET.FIN)
 					OnRecvInternal(cmd, msg);
