@@ -156,8 +156,8 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
         // Centers the puzzle vertically between topDown and bottomUp. bottomUp's height includes
         // its parent's offset.
-        float topDawnPositionY = (topDown.transform.localPosition.y + bottomUp.transform.parent.localPosition.y + bottomUp.transform.localPosition.y) / 2;
-        puzzleCtrl.transform.localPosition = new Vector3(puzzleCtrl.transform.localPosition.x , topDawnPositionY , puzzleCtrl.transform.localPosition.z);
+        float centerPositionY = (topDown.transform.localPosition.y + bottomUp.transform.parent.localPosition.y + bottomUp.transform.localPosition.y) / 2;
+        puzzleCtrl.transform.localPosition = new Vector3(puzzleCtrl.transform.localPosition.x , centerPositionY , puzzleCtrl.transform.localPosition.z);
 	}
 
 	void LoadLevel(bool isClearPosition)
